@@ -7,7 +7,7 @@ public class ArmyPersonsOnTruck : MonoBehaviour
 
 
     /// <summary>
-    /// Each entry must carry an AICheckingMoving component, because AIEnabling enables it.
+    /// Each entry must carry an AICheckingMovingBack component, because AIEnabling enables it.
     /// </summary>
     public GameObject[] armyMan;
 
@@ -76,7 +76,7 @@ public class ArmyPersonsOnTruck : MonoBehaviour
     IEnumerator AIEnabling(GameObject g)
     {
         yield return new WaitForSeconds(Random.Range(0.3f, 1f));
-        g.GetComponent<AICheckingMoving>().enabled = true;
+        g.GetComponent<AICheckingMovingBack>().enabled = true;
     }
 
     IEnumerator destroyParkingArea()
