@@ -96,12 +96,13 @@ public class AICheckingMovingBack : MonoBehaviour
 		}
 
 		// Arrival is counted each frame the walker is within range, so it stops after the third
-		// such frame and detaches from its parent.
+		// such frame, detaches from its parent and reports in to the ArmyPersonsOnTruck.
 		if(arrivalCount > 2)
 		{
 			animator.SetBool("walk", false);
 			GetComponent<AICheckingMovingBack>().enabled = false;
 			transform.parent = null;
+			armyPersonOnTruck.howManyManCounter += 1;
 		}
 
 	}

@@ -53,8 +53,8 @@ public class ArmyPersonsOnTruck : MonoBehaviour
         }
 
 
-        // howManyManCounter is never changed here; once it equals the soldier count, control goes
-        // back to the driver a single time.
+        // Each walker raises howManyManCounter when it stops; once it equals the soldier count,
+        // control goes back to the driver a single time.
         if (howManyManCounter == howManyArmyMan && check2 == false)
         {
             check2 = true;
@@ -69,6 +69,8 @@ public class ArmyPersonsOnTruck : MonoBehaviour
             playerCam.GetComponent<RCCCarCamera>().enabled = true;
 
             playerCam.GetComponent<RCCCamManager>().enabled = true;
+
+            StartCoroutine(destroyParkingArea());
         }
 
     }

@@ -234,7 +234,7 @@ public class UIScript : MonoBehaviour {
     IEnumerator ShowUnityAdWhenReady()
     {
         while (!Advertisement.IsReady())
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSecondsRealtime(0.5f);
         Advertisement.Show();
     }
 }
