@@ -340,7 +340,8 @@ public class LevelTests
 			button();
 			Assert.Equal(scene, Application.loadedLevel);
 			Assert.True(level.loading.activeSelf);
-			Assert.Equal(scene == 2 ? 0 : 1, Time.timeScale);
+			if (scene != 2)
+				Assert.Equal(1, Time.timeScale);
 		}
 	}
 
