@@ -27,7 +27,7 @@ static class Program
 		Console.WriteLine($"Through park1: the arrow points at {level.arrow.GetComponent<ArrowDirection>().destination.gameObject.name}");
 
 		level.Enter(level.pickup);
-		level.Stay(level.pickup, 10, () => truck.isKinematic);
+		level.Stay(level.pickup, 10, () => camera.GetComponent<SmoothFollow>().enabled);
 		Console.WriteLine($"Pickup: slider {level.pickupSlider.value:0.0}, truck parked (kinematic {truck.isKinematic}), driving camera on {camera.GetComponent<RCCCarCamera>().enabled}, follow camera on {camera.GetComponent<SmoothFollow>().enabled}");
 		for (int reported = 0; level.Stay(level.pickup, 20, () => level.army.howManyManCounter > reported);)
 		{
