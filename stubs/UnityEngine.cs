@@ -227,7 +227,6 @@ namespace UnityEngine
 
 		public static Vector3 zero => default;
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 forward => new Vector3(0, 0, 1);
 		public float sqrMagnitude => n.LengthSquared();
 		public float magnitude => n.Length();
 		public Vector3 normalized => magnitude > 1e-5f ? new Vector3(N.Vector3.Normalize(n)) : zero;

@@ -188,7 +188,7 @@ public class LevelTests
 		Engine.Frame(Level.FrameLength);
 		var arrow = level.arrow.GetComponent<ArrowDirection>();
 		var toPickup = (level.pickup.transform.position - level.arrow.transform.position).normalized;
-		Assert.True((level.arrow.transform.rotation * Vector3.forward - toPickup).magnitude < 1e-3f);
+		Assert.True((level.arrow.transform.rotation * new Vector3(0, 0, 1) - toPickup).magnitude < 1e-3f);
 		level.Enter(level.parking);
 		Assert.Same(level.bays[1].transform, arrow.destination);
 		level.Enter(level.park1);
@@ -350,7 +350,7 @@ public class LevelTests
 	{
 		for (int i = 0; i < 15; i++)
 			Engine.Frame(Level.FrameLength);
-		var facing = level.spinner.transform.rotation * Vector3.forward;
+		var facing = level.spinner.transform.rotation * new Vector3(0, 0, 1);
 		Assert.True((facing - new Vector3(MathF.Sqrt(0.5f), 0, MathF.Sqrt(0.5f))).magnitude < 1e-3f);
 		float height = level.bobber.transform.position.y;
 		Level.Run(0.5f);
