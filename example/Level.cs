@@ -82,7 +82,7 @@ public class Level
 		health = Make("Health").AddComponent<Slider>();
 		health.value = 100;
 
-		pickup = Make("Pickup zone", 40, 1, 0);
+		pickup = Zone("Pickup zone", 40);
 		bays = new[] { Make("Pickup bay", 42, 1, 0), Make("Drop-off bay", 82, 1, 0) };
 		arrow = Make("Arrow", 0, 3, 0);
 		var arrowDirection = arrow.AddComponent<ArrowDirection>();
@@ -120,7 +120,6 @@ public class Level
 		army.parkingArea = pickup;
 		parkingCamera.armyPersonOnTruck = army;
 
-		pickup.AddComponent<Collider>().transform.localScale = new Vector3(8, 4, 8);
 		var park = pickup.AddComponent<ParkHere>();
 		park.timeSlider = pickupSlider = Canvas("Pickup canvas", out pickupCanvas);
 		park.parkCanvas = pickupCanvas;
