@@ -26,9 +26,11 @@ public class FinishGame : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		// Any collider leaving the zone resets the timer, not only the player.
-		timeSlider.value = 100;
-		parkCanvas.SetActive (false);
+		if (other.gameObject.tag == "Player")
+		{
+			timeSlider.value = 100;
+			parkCanvas.SetActive (false);
+		}
 	}
 
 	void Update()

@@ -56,18 +56,21 @@ public class ParkArmyHere : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaving the zone undoes all progress and hides the unload UI, even after the truck has been
-	/// frozen.
+	/// The player leaving the zone undoes all progress and hides the unload UI, even after the truck
+	/// has been frozen.
 	/// </summary>
 	void OnTriggerExit(Collider other)
 	{
-		timeSlider.value = 100;
+		if (other.gameObject.tag == "Player")
+		{
+			timeSlider.value = 100;
 
-        parkCanvas.SetActive(false);
+            parkCanvas.SetActive(false);
 
-        eterCheck = false;
-        unloadButton.SetActive(false);
-        unloadCanvas.SetActive(false);
+            eterCheck = false;
+            unloadButton.SetActive(false);
+            unloadCanvas.SetActive(false);
+		}
     }
 
 	void Update()

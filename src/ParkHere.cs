@@ -41,10 +41,13 @@ public class ParkHere : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		timeSlider.value = 100;
-		// The canvas is hidden two seconds after leaving; if the player comes back within that
-		// time, it can hide while the player is inside.
-		StartCoroutine (canvasOff ());
+		if (other.gameObject.tag == "Player")
+		{
+			timeSlider.value = 100;
+			// The canvas is hidden two seconds after leaving; if the player comes back within that
+			// time, it can hide while the player is inside.
+			StartCoroutine (canvasOff ());
+		}
 	}
 
 	void Update()

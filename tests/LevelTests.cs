@@ -214,11 +214,28 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Pickup_LeavingRefillsTheSlider()
+	public void Pickup_WalkersFaceTheWayTheyWalk()
+	{
+		foreach (var soldier in level.soldiers)
+			soldier.transform.position = new Vector3(30, 1, 10);
+		level.points[0].transform.position = new Vector3(60, 1, 10);
+		Play();
+		level.Enter(level.pickup);
+		level.Stay(level.pickup, 8, () => false);
+		Assert.All(level.soldiers, s =>
+		{
+			var facing = s.transform.rotation * new Vector3(0, 0, 1);
+			Assert.True(facing.x > 0.9f && Math.Abs(facing.z) < 0.05f, facing.ToString());
+		});
+	}
+
+	[Fact]
+	public void Pickup_OnlyThePlayerLeavingRefillsTheSlider()
 	{
 		Play();
 		level.Enter(level.pickup);
 		level.Stay(level.pickup, 1, () => false);
+		level.pickup.SendMessage("OnTriggerExit", level.soldiers[0].GetComponent<Collider>());
 		Assert.InRange(level.pickupSlider.value, 75, 85);
 		level.Exit(level.pickup);
 		Assert.Equal(100, level.pickupSlider.value);
@@ -242,11 +259,13 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void DropOff_LeavingResetsSliderAndHidesTheUnloadUi()
+	public void DropOff_OnlyThePlayerLeavingResetsSliderAndHidesTheUnloadUi()
 	{
 		Play();
 		level.Enter(level.dropoff);
 		level.Stay(level.dropoff, 6, () => level.unloadButton.activeSelf);
+		level.dropoff.SendMessage("OnTriggerExit", level.soldiers[0].GetComponent<Collider>());
+		Assert.True(level.unloadButton.activeSelf && level.unloadCanvas.activeSelf);
 		level.Exit(level.dropoff);
 		Assert.Equal(100, level.dropoffSlider.value);
 		Assert.False(level.unloadButton.activeSelf);
