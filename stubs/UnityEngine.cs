@@ -452,10 +452,12 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Advertisements
 {
-	/// <summary>Stand-in for the ad network: there is none here, so an ad is always ready and showing it only logs.</summary>
+	/// <summary>Stand-in for the ad network: there is none here, so an ad is ready unless a test says
+	/// otherwise, and showing it only logs.</summary>
 	public static class Advertisement
 	{
-		public static bool IsReady() => true;
+		public static bool ready = true;
+		public static bool IsReady() => ready;
 		public static void Show() => Debug.Log("Advertisement.Show: video ad (no ad network here)");
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,6 +18,7 @@ public class LevelTests
 		foreach (var key in new[] { "Vehicle", "SelectedTruck", "totalScore", "unlockedLevels" })
 			PlayerPrefs.SetInt(key, 0);
 		Time.timeScale = 1;
+		Advertisement.ready = true;
 		Screen.width = 800;
 		Screen.height = 480;
 		Console.SetOut(log);
@@ -345,6 +347,19 @@ public class LevelTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(level.pause.activeSelf);
 		Assert.All(level.hideAll, g => Assert.True(g.activeSelf));
+	}
+
+	[Fact]
+	public void Pause_ShowsTheVideoAdOnceItIsReadyWhilePaused()
+	{
+		Play();
+		Advertisement.ready = false;
+		level.ui.Btn_Paused();
+		Level.Run(1);
+		Assert.DoesNotContain("video ad", log.ToString());
+		Advertisement.ready = true;
+		Level.Run(1);
+		Assert.Contains("video ad", log.ToString());
 	}
 
 	[Fact]
