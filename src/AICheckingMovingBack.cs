@@ -72,7 +72,7 @@ public class AICheckingMovingBack : MonoBehaviour
 
 		// Turns gradually toward the current target; the turn rate scales with moveSpeed, so
 		// faster walkers also turn faster.
-		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(new Vector3(targetPosition.x,targetPosition.y,targetPosition.z)), Time.deltaTime * moveSpeed);
+		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(targetPosition), Time.deltaTime * moveSpeed);
 
 
 		// Squared distance, so the arrival test below compares against 0.1 squared units, about
