@@ -14,7 +14,7 @@ public class Multires : MonoBehaviour {
         float screenheght = Screen.height;
         // Forces landscape orientation, which matches the 800 by 480 reference layout.
         Screen.orientation = ScreenOrientation.LandscapeLeft;
-        rendr = (SpriteRenderer)gameObject.GetComponent<SpriteRenderer>().GetComponent<Renderer>();
+        rendr = GetComponent<SpriteRenderer>();
         Vector3 spritposition = Camera.main.WorldToScreenPoint(rendr.transform.localScale);
         float xx = gameObject.transform.localScale.x;
         float yy = gameObject.transform.localScale.y;
@@ -22,14 +22,14 @@ public class Multires : MonoBehaviour {
  
         // Stretches the width from an 800x480 reference. For example, on 1920x1080 with xx = 1
         // this gives 1 * 0.6 * 1.778, about 1.07.
-        float x = xx * 480 / 800 * screenwidth / screenheght;       // масштабирование спрайта по оси х
-        float y = yy * 800 / 480 * screenwidth / screenheght;
+        float x = xx * screeny / screenx * screenwidth / screenheght;       // масштабирование спрайта по оси х
+        float y = yy * screenx / screeny * screenwidth / screenheght;
       
 
         transform.localScale = new Vector3(x, transform.localScale.y, transform.localScale.z);
         // The x position is scaled by the same factor, so the sprite keeps its place relative to
         // the wider or narrower screen.
-        float xx1 = transform.localPosition.x * 480 / 800 * screenwidth / screenheght;
+        float xx1 = transform.localPosition.x * screeny / screenx * screenwidth / screenheght;
 
         transform.localPosition = new Vector3(xx1,
             transform.localPosition.y,
