@@ -100,7 +100,7 @@ public class AICheckingMovingBack : MonoBehaviour
 		if(arrivalCount > 2)
 		{
 			animator.SetBool("walk", false);
-			GetComponent<AICheckingMovingBack>().enabled = false;
+			enabled = false;
 			transform.parent = null;
 			armyPersonOnTruck.howManyManCounter += 1;
 		}

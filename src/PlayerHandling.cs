@@ -130,7 +130,7 @@ public class PlayerHandling : MonoBehaviour
     }
     public void AccelerometerContolls()
     {
-        rccCanvas.GetComponent<Canvas>().enabled = true;
+        rccCanvas.enabled = true;
 
         gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
 
@@ -139,7 +139,7 @@ public class PlayerHandling : MonoBehaviour
 
     public void ButtonControlls()
     {
-        rccCanvas.GetComponent<Canvas>().enabled = true;
+        rccCanvas.enabled = true;
 
 
 
@@ -148,7 +148,7 @@ public class PlayerHandling : MonoBehaviour
 
     public void SteeringControlls()
     {
-        rccCanvas.GetComponent<Canvas>().enabled = true;
+        rccCanvas.enabled = true;
 
         gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = true;
 
